@@ -1,0 +1,32 @@
+// Stand-in for NGUI's popup list and localization, a Unity UI asset that no registry serves: the members LanguageSelection calls.
+using System.Collections.Generic;
+using UnityEngine;
+
+// A new selection is sent as functionName to eventReceiver, when one is set.
+public class UIPopupList : MonoBehaviour {
+    public List<string> items = new List<string>();
+    public GameObject eventReceiver;
+    public string functionName;
+    string mSelection;
+
+    public string selection {
+        get { return mSelection; }
+        set {
+            if (mSelection == value) return;
+            mSelection = value;
+            if (eventReceiver != null) eventReceiver.SendMessage(functionName, value);
+        }
+    }
+}
+
+// Only a language asset's name can become the current language.
+public class Localization {
+    public static Localization instance;
+    public TextAsset[] languages;
+    string mLanguage;
+
+    public string currentLanguage {
+        get { return mLanguage; }
+        set { foreach (TextAsset asset in languages) if (asset != null && asset.name == value) mLanguage = value; }
+    }
+}
