@@ -35,7 +35,7 @@ class Program {
         for (string line = ""; line != null; line = Console.ReadLine()) {
             if (line != "") Console.WriteLine("> " + line);
             if (line.StartsWith("wait ")) Frames(float.Parse(line.Substring(5)));
-            else if (line.StartsWith("language ")) popup.selection = line.Substring(9);
+            else if (line.StartsWith("language ") && popup.items.Contains(line.Substring(9))) popup.selection = line.Substring(9);
             else if (line.StartsWith("drag ") && GameObject.Find(line.Substring(5) + "Spot") != null)
                 GameObject.Find(line.Substring(5)).transform.position = GameObject.Find(line.Substring(5) + "Spot").transform.position;
             else if (line == "next") GameObject.Find("Page1")?.SendMessage("OnClick");
