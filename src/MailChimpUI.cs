@@ -57,8 +57,7 @@ public class MailChimpUI : MonoBehaviour {
             if (GUILayout.Button("Sign Up!")) {
                 // submit the sign up!
                 if (this.Validate()) {
-                    // The callback arrives after this notice is running; its own Alert overwrites
-                    // the message and the three-second timers overlap.
+                    // The callback's own Alert replaces this notice, whose timer then leaves it be.
                     StartCoroutine(this.Alert("Sit Tight"));
                     MailChimpCore mc = MailChimpCore.Instance();                    
                     mc.apiKey = this.apiKey;
@@ -167,13 +166,14 @@ public class MailChimpUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hides the form for three seconds, then shows it again before running cb.
+    /// Hides the form for three seconds, then, unless a later notice replaced it, shows it again before running cb.
     /// </summary>
     private IEnumerator Alert(string message, Callback cb=null) {
         this.alertMessage = message;
         this.isShowingAlert = true;
         this.isDrawn = false;
         yield return new WaitForSeconds(3.0f);
+        if (this.alertMessage != message) yield break;
         this.isShowingAlert = false;
         this.isDrawn = true;
         this.alertMessage = string.Empty;

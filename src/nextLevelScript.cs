@@ -16,7 +16,7 @@ public class nextLevelScript : MonoBehaviour {
     }
 
     void OnClick() {
-		if (thisDragManager.SceneComplete()) {
+		if (!endScene && thisDragManager.SceneComplete()) {
 			// Shifts this page 0.5 along z.
 			thisLevelRoot.transform.position = new Vector3 (
 				thisLevelRoot.transform.position.x,

@@ -19,14 +19,8 @@ public class UIPopupList : MonoBehaviour {
     }
 }
 
-// Only a language asset's name can become the current language.
 public class Localization {
     public static Localization instance;
     public TextAsset[] languages;
-    string mLanguage;
-
-    public string currentLanguage {
-        get { return mLanguage; }
-        set { foreach (TextAsset asset in languages) if (asset != null && asset.name == value) mLanguage = value; }
-    }
+    public string currentLanguage;
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Diagnostics;
+using System.Linq;
 using Xunit;
 
 public class ExampleTests {
@@ -12,11 +14,11 @@ public class ExampleTests {
 
     [Fact]
     public void SignUpJoinsTheListThenKnowsTheAddress () {
-        string[] after = Play("First Name=Ada\nLast Name=Lovelace\nEmail=ada@example.org\nSign Up!\nwait 1\nwait 3\nSign Up!\nwait 1\n");
+        string[] after = Play("First Name=Ada\nLast Name=Lovelace\nEmail=ada@example.org\nSign Up!\nwait 2.9\n"
+            + string.Concat(Enumerable.Repeat("wait 0.02\n", 40)) + "Sign Up!\nwait 1\n");
         Assert.Contains("screen: Sit Tight", after[4]);
-        Assert.Contains("screen: You are awesome", after[5]);
-        Assert.Contains("LoadLevel Page1", after[6]);
-        Assert.Contains("screen: According to our records", after[8]);
+        Assert.Contains("screen: You are awesome", after[Array.FindIndex(after, s => s.Contains("LoadLevel Page1")) - 1]);
+        Assert.Contains("screen: According to our records", after[^1]);
     }
 
     [Fact]
@@ -37,10 +39,10 @@ public class ExampleTests {
 
     [Fact]
     public void NextTurnsThePageOnceEveryPieceIsPlaced () {
-        string[] after = Play("drag sun\nnext\ndrag tree\nnext\nwait 2\n");
+        string[] after = Play("drag sun\nnext\ndrag tree\nnext\nnext\nwait 2\n");
         Assert.EndsWith(after[0], after[2]);
         Assert.Contains("LoadLevelAdditive Page2\nAudioSource plays page2\n", after[4]);
-        Assert.Contains("page: Page1 at z -0.5, level 2, Forward True", after[4]);
-        Assert.Contains("page: Page1 destroyed", after[5]);
+        Assert.Contains("page: Page1 at z -0.5, level 2, Forward True", after[5]);
+        Assert.Contains("page: Page1 destroyed", after[6]);
     }
 }
